@@ -1,0 +1,4 @@
+// Stand-in for the Unity engine's UI namespace.
+namespace UnityEngine.UI
+{
+}
