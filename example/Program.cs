@@ -3,7 +3,7 @@ using UnityEngine;
 
 GifScript gifScript = new GifScript();
 GifScript.GifSaved += (savedGifScript, fileName) => Console.WriteLine(fileName);
-if (args[0] == "screenshots")
+if (args is ["screenshots", ..])
 {
     CreateGifFromScreenshotsScript screenshotsScript = new CreateGifFromScreenshotsScript { gifScript = gifScript, textureDurationPairs = [] };
     for (Time.frameCount = 1; Time.frameCount < args.Length; Time.frameCount++)
@@ -15,4 +15,4 @@ if (args[0] == "screenshots")
     return;
 }
 MonoBehaviour[] scene = { gifScript, new GifSaveLoopDemoScript { gifScript = gifScript, gifDuration = 2, delayBetweenGifs = 1 }, new GifDynamicCutoutScript { cutoutTextureTransformations = Enumerable.Range(0, 20).Select(index => new CutoutTextureTransformation { x = index % 6 * 4, width = 8, height = 8 }).ToList() } };
-MonoBehaviour.RunScene(60, scene.Take(args[0] == "cutout" ? 3 : 2).ToArray());
+MonoBehaviour.RunScene(60, scene.Take(args is ["cutout", ..] ? 3 : 2).ToArray());

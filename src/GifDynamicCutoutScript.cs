@@ -23,7 +23,7 @@ public class GifDynamicCutoutScript : MonoBehaviour
         {
             return;
         }
-        for (int frameIndex = 0; frameIndex < gifScript.frames.Count; frameIndex++)
+        for (int frameIndex = 0; frameIndex < Mathf.Min(gifScript.frames.Count, cutoutTextureTransformations.Count); frameIndex++)
         {
             bool cutoutTextureTransformationFound = false;
             List<TextureTransformation> textureTransformationsForFrame = new List<TextureTransformation>(gifScript.frames[frameIndex].transformations);

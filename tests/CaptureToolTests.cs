@@ -16,8 +16,7 @@ public class CaptureToolTests
     [Fact]
     public void LoopSavesOneGifAfterTheOther()
     {
-        GifScript gifScript = new GifScript();
-        MonoBehaviour.RunScene(60, gifScript, new GifSaveLoopDemoScript { gifScript = gifScript, gifDuration = 2, delayBetweenGifs = 1 });
+        typeof(GifScript).Assembly.EntryPoint.Invoke(null, [new string[0]]);
         Image<Rgba32> gif = Image.Load<Rgba32>(savedFileNames[1]);
         Assert.Equal((20, 10, 0, 255), (gif.Frames.Count, gif.Frames[0].Metadata.GetGifMetadata().FrameDelay, gif.Metadata.GetGifMetadata().RepeatCount, gif[28, 0].B));
     }
@@ -26,7 +25,7 @@ public class CaptureToolTests
     public void CutoutCutsEachRecordedFrame()
     {
         GifScript gifScript = new GifScript();
-        MonoBehaviour.RunScene(30, gifScript, new GifSaveLoopDemoScript { gifScript = gifScript, gifDuration = 2 }, new GifDynamicCutoutScript { cutoutTextureTransformations = Enumerable.Range(0, 20).Select(index => new CutoutTextureTransformation { x = index, y = 2, width = 8, height = 6 }).ToList() });
+        MonoBehaviour.RunScene(30, gifScript, new GifSaveLoopDemoScript { gifScript = gifScript, gifDuration = 2 }, new GifDynamicCutoutScript { cutoutTextureTransformations = Enumerable.Range(0, 15).Select(index => new CutoutTextureTransformation { x = index, y = 2, width = 8, height = 6 }).ToList() });
         Image<Rgba32> gif = Image.Load<Rgba32>(savedFileNames[0]);
         Assert.Equal((8, 6, new Rgba32(180, 70, 0)), (gif.Width, gif.Height, gif.Frames[13][2, 0]));
     }

@@ -78,8 +78,9 @@ public class GifScript : MonoBehaviour
             using Image<Rgba32> gif = new Image<Rgba32>(textures[0].width, textures[0].height);
             for (int index = 0; index < textures.Length; index++)
             {
-                Image<Rgba32> image = Image.LoadPixelData(Array.ConvertAll(textures[index].GetPixels32(), pixel => new Rgba32(pixel.r, pixel.g, pixel.b, pixel.a)), textures[index].width, textures[index].height);
-                gif.Frames.AddFrame(image.Clone(context => context.Flip(FlipMode.Vertical).Resize(gif.Width, gif.Height)).Frames[0]).Metadata.GetGifMetadata().FrameDelay = frames[index].durationInCentiseconds;
+                using Image<Rgba32> image = Image.LoadPixelData(Array.ConvertAll(textures[index].GetPixels32(), pixel => new Rgba32(pixel.r, pixel.g, pixel.b, pixel.a)), textures[index].width, textures[index].height);
+                image.Mutate(context => context.Flip(FlipMode.Vertical).Resize(gif.Width, gif.Height));
+                gif.Frames.AddFrame(image.Frames[0]).Metadata.GetGifMetadata().FrameDelay = frames[index].durationInCentiseconds;
             }
             gif.Frames.RemoveFrame(0);
             gif.Metadata.GetGifMetadata().RepeatCount = 0;
