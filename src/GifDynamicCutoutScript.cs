@@ -29,8 +29,7 @@ public class GifDynamicCutoutScript : MonoBehaviour
             List<TextureTransformation> textureTransformationsForFrame = new List<TextureTransformation>(gifScript.frames[frameIndex].transformations);
             for (int index = textureTransformationsForFrame.Count - 1; index >= 0; index--)
             {
-                System.Object textureTransformationAsObject = (System.Object)textureTransformationsForFrame[index];
-                if (textureTransformationAsObject is CutoutTextureTransformation)
+                if (textureTransformationsForFrame[index] is CutoutTextureTransformation)
                 {
                     textureTransformationsForFrame[index] = cutoutTextureTransformations[frameIndex];
                     cutoutTextureTransformationFound = true;
