@@ -33,7 +33,7 @@ public class GifSaveLoopDemoScript : MonoBehaviour
     }
     private void GifPrepared(GifScript gifScript, Texture2D[] textures, float[] durations, bool saving)
     {
-        if (gifScript != this.gifScript | saving)
+        if (gifScript != this.gifScript || saving)
         {
             return;
         }
